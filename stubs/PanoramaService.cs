@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Serialization;
-using System.Threading.Tasks;
 using Eltador.Panorama.Dto;
 using Eltador.Panorama.Dto.Errors;
 using Microsoft.AspNetCore.Builder;
