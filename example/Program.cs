@@ -25,8 +25,9 @@ namespace Eltador.Panorama.Example
                 return 2;
             }
 
-            PanoramaWebServiceOptions.Endpoint.Local = args[0].TrimEnd('/') + "/";
-            PanoramaWebServiceOptions.LegacyEndpoint.Local = args[0].TrimEnd('/') + "/";
+            var address = args[0].TrimEnd('/') + "/";
+            PanoramaWebServiceOptions.Endpoint.Local = address;
+            PanoramaWebServiceOptions.LegacyEndpoint.Local = address;
             var endpoints = new WebServiceEndpoints { Environment = EndpointEnvironment.Local };
             var httpProviders = new HttpProviders(args[1]);
             var client = new PanoramaClient(httpProviders, endpoints.UsePanoramaEndpoint());

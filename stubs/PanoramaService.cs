@@ -58,8 +58,9 @@ namespace Eltador.Panorama.Stubs
             {
                 var viewKey = Guid.NewGuid();
                 var deleteKey = Guid.NewGuid();
-                anonymous[viewKey.ToString()] = new PanoramaServerStateData { ViewId = viewKey.ToString(), IsTrial = true };
-                deleteKeys[deleteKey] = viewKey.ToString();
+                var viewId = viewKey.ToString();
+                anonymous[viewId] = new PanoramaServerStateData { ViewId = viewId, IsTrial = true };
+                deleteKeys[deleteKey] = viewId;
                 return new OngoingPanoramaRequest
                 {
                     ViewKey = viewKey,

@@ -19,8 +19,9 @@ namespace Eltador.Panorama.Tests
         {
             _app = PanoramaService.Build(new[] { "--urls", "http://127.0.0.1:0", "--Logging:LogLevel:Default", "Warning" });
             _app.StartAsync().GetAwaiter().GetResult();
-            PanoramaWebServiceOptions.Endpoint.Local = _app.Urls.Single() + "/";
-            PanoramaWebServiceOptions.LegacyEndpoint.Local = _app.Urls.Single() + "/";
+            var address = _app.Urls.Single() + "/";
+            PanoramaWebServiceOptions.Endpoint.Local = address;
+            PanoramaWebServiceOptions.LegacyEndpoint.Local = address;
         }
 
         public void Dispose()
