@@ -116,6 +116,11 @@ namespace Eltador.Panorama.Tests
             }, CancellationToken.None);
             var state = await _client.IsPanoramaMigratedAsync(old, CancellationToken.None);
             Assert.Equal((imported.PanoramaGuid, ChaosMigrationState.Migrated), (state.MigratedGuid, state.MigrationState));
+
+            await Assert.ThrowsAsync<HttpRequestException>(() => _client.SetExistingMigrationAsync(new MigrationUpdateRequest
+            {
+                OldPanoramaGuid = Guid.NewGuid(), ExistingPanoramaGuid = Guid.NewGuid()
+            }, CancellationToken.None));
         }
 
         [Fact]

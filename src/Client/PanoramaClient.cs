@@ -32,7 +32,7 @@ namespace Eltador.Panorama.Client
         /// </summary>
         public async Task DeleteOnlinePanoramaAsync(string deleteLink)
         {
-            await Unauthorized.GetAsync(new Uri(deleteLink)).ConfigureAwait(false);
+            using var response = await Unauthorized.GetAsync(new Uri(deleteLink)).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace Eltador.Panorama.Client
         /// </summary>
         public async Task<byte[]> DownloadImageAsync(string imageUrl)
         {
-            var response = await Unauthorized.GetAsync(new Uri(imageUrl)).ConfigureAwait(false);
+            using var response = await Unauthorized.GetAsync(new Uri(imageUrl)).ConfigureAwait(false);
             response.EnsureSuccessStatusCode();
             
             return await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
@@ -140,7 +140,7 @@ namespace Eltador.Panorama.Client
         {
             // A non-success status throws; on success the new resource is given by the Location
             // header, which may be null.
-            var response = await ((ApiClient)Authorized).PostAsync(request, "panorama-migration", cancellationToken).ConfigureAwait(false);
+            using var response = await ((ApiClient)Authorized).PostAsync(request, "panorama-migration", cancellationToken).ConfigureAwait(false);
             response.EnsureSuccessStatusCode();
             
             return response.Headers.Location;
@@ -148,8 +148,9 @@ namespace Eltador.Panorama.Client
 
         public async Task SetExistingMigrationAsync(MigrationUpdateRequest request, CancellationToken cancellationToken)
         {
-            // The response status is not checked here.
-            await ((ApiClient)Authorized).PutAsync(request, "panorama-migration/existing", cancellationToken).ConfigureAwait(false);
+            // A non-success status throws.
+            using var response = await ((ApiClient)Authorized).PutAsync(request, "panorama-migration/existing", cancellationToken).ConfigureAwait(false);
+            response.EnsureSuccessStatusCode();
         }
 
         /// <summary>
