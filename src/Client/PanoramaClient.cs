@@ -11,7 +11,7 @@ namespace Eltador.Panorama.Client
 {
     /// <summary>
     /// Client for the current service. Anonymous calls go through Unauthorized and account calls
-    /// through Authorized, cast to ApiClient to reach the typed helpers.
+    /// through Authorized.
     /// </summary>
     public class PanoramaClient : ErrorHandlingAuthorizableApiClient, IPanoramaClient
     {
@@ -49,27 +49,27 @@ namespace Eltador.Panorama.Client
         /// </summary>
         public async Task<AccountPanoramaUploadData> RequestAccountPanoramaUploadAsync()
         {
-            return await ((ApiClient) Authorized).GetAsync<AccountPanoramaUploadData>("account-panorama/request-upload").ConfigureAwait(false);
+            return await Authorized.GetAsync<AccountPanoramaUploadData>("account-panorama/request-upload").ConfigureAwait(false);
         }
 
         public async Task<AccountPanoramaServerStateData> FinishAccountPanoramaUploadAsync(AccountPanoramaMetaData panoramaMetadata)
         {
-            return await ((ApiClient) Authorized).PostAsync<AccountPanoramaServerStateData>(panoramaMetadata, "account-panorama/finish-upload").ConfigureAwait(false);
+            return await Authorized.PostAsync<AccountPanoramaServerStateData>(panoramaMetadata, "account-panorama/finish-upload").ConfigureAwait(false);
         }
 
         public async Task<AccountPanoramaServerStateData> GetAccountPanoramaAsync(Guid guid)
         {
-            return await ((ApiClient) Authorized).GetAsync<AccountPanoramaServerStateData>($"account-panorama/{guid}").ConfigureAwait(false);
+            return await Authorized.GetAsync<AccountPanoramaServerStateData>($"account-panorama/{guid}").ConfigureAwait(false);
         }
 
         public async Task<ICollection<AccountPanoramaServerStateData>> GetAllAccountPanoramasAsync(CancellationToken cancellationToken = default)
         {
-            return await ((ApiClient) Authorized).GetAsync<AccountPanoramaServerStateData[]>("account-panorama", cancellationToken).ConfigureAwait(false);
+            return await Authorized.GetAsync<AccountPanoramaServerStateData[]>("account-panorama", cancellationToken).ConfigureAwait(false);
         }
         
         public async Task<ICollection<AccountPanoramaServerStateWithMigrationData>> GetAllAccountPanoramasIncludingMigratedAsync(CancellationToken cancellationToken = default)
         {
-            return await ((ApiClient) Authorized).GetAsync<AccountPanoramaServerStateWithMigrationData[]>("account-panorama/all-including-migrated", cancellationToken).ConfigureAwait(false);
+            return await Authorized.GetAsync<AccountPanoramaServerStateWithMigrationData[]>("account-panorama/all-including-migrated", cancellationToken).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace Eltador.Panorama.Client
         /// </summary>
         public async Task<bool> DeleteAccountPanoramaAsync(Guid panoramaGuid)
         {
-            return await ((ApiClient) Authorized).DeleteAsync($"account-panorama/{panoramaGuid}").ConfigureAwait(false);
+            return await Authorized.DeleteAsync($"account-panorama/{panoramaGuid}").ConfigureAwait(false);
         }
 
         /// <summary>
@@ -86,12 +86,12 @@ namespace Eltador.Panorama.Client
         /// </summary>
         public async Task<AccountPanoramaUploadData> RequestAccountPanoramaReplaceAsync(Guid targetGuid)
         {
-            return await ((ApiClient) Authorized).GetAsync<AccountPanoramaUploadData>($"account-panorama/request-replace/{targetGuid}").ConfigureAwait(false);
+            return await Authorized.GetAsync<AccountPanoramaUploadData>($"account-panorama/request-replace/{targetGuid}").ConfigureAwait(false);
         }
 
         public async Task<AccountPanoramaServerStateData> FinishAccountPanoramaReplaceAsync(AccountPanoramaReplaceRequest panoramaReplaceRequest)
         {
-            return await ((ApiClient) Authorized).PostAsync<AccountPanoramaServerStateData>(panoramaReplaceRequest, "account-panorama/finish-replace").ConfigureAwait(false);
+            return await Authorized.PostAsync<AccountPanoramaServerStateData>(panoramaReplaceRequest, "account-panorama/finish-replace").ConfigureAwait(false);
         }
 
         /// <summary>
@@ -124,7 +124,7 @@ namespace Eltador.Panorama.Client
 
         public async Task<PanoramaTour> GetGalleryAsync(Guid guid)
         {
-            return await ((ApiClient) Authorized).GetAsync<PanoramaTour>($"panorama-tour/{guid}").ConfigureAwait(false);
+            return await Authorized.GetAsync<PanoramaTour>($"panorama-tour/{guid}").ConfigureAwait(false);
         }
         
         /// <summary>
@@ -132,7 +132,7 @@ namespace Eltador.Panorama.Client
         /// </summary>
         public async Task<IEnumerable<PanoramaTour>> GetAllGalleriesAsync()
         {
-            return await ((ApiClient) Authorized).GetAsync<IEnumerable<PanoramaTour>>("panorama-tour").ConfigureAwait(false);
+            return await Authorized.GetAsync<IEnumerable<PanoramaTour>>("panorama-tour").ConfigureAwait(false);
         }
 
         // Import / Migration
@@ -140,7 +140,7 @@ namespace Eltador.Panorama.Client
         {
             // A non-success status throws; on success the new resource is given by the Location
             // header, which may be null.
-            using var response = await ((ApiClient)Authorized).PostAsync(request, "panorama-migration", cancellationToken).ConfigureAwait(false);
+            using var response = await Authorized.PostAsync(request, "panorama-migration", cancellationToken).ConfigureAwait(false);
             response.EnsureSuccessStatusCode();
             
             return response.Headers.Location;
@@ -149,7 +149,7 @@ namespace Eltador.Panorama.Client
         public async Task SetExistingMigrationAsync(MigrationUpdateRequest request, CancellationToken cancellationToken)
         {
             // A non-success status throws.
-            using var response = await ((ApiClient)Authorized).PutAsync(request, "panorama-migration/existing", cancellationToken).ConfigureAwait(false);
+            using var response = await Authorized.PutAsync(request, "panorama-migration/existing", cancellationToken).ConfigureAwait(false);
             response.EnsureSuccessStatusCode();
         }
 
@@ -158,12 +158,12 @@ namespace Eltador.Panorama.Client
         /// </summary>
         public async Task<IEnumerable<ChaosPanoramaMigrationResult>> MigratePanoramaToChaosAsync(IEnumerable<PanoramaMigrationRequest> requests, CancellationToken cancellationToken)
         {
-            return await ((ApiClient)Authorized).PostAsync<IEnumerable<ChaosPanoramaMigrationResult>>(requests, "chaos-panorama-migration/migrate-range", cancellationToken).ConfigureAwait(false);
+            return await Authorized.PostAsync<IEnumerable<ChaosPanoramaMigrationResult>>(requests, "chaos-panorama-migration/migrate-range", cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<MigrationStateResponse> IsPanoramaMigratedAsync(Guid panoramaGuid, CancellationToken cancellationToken)
         {
-            return await ((ApiClient)Authorized).GetAsync<MigrationStateResponse>($"chaos-panorama-migration/{panoramaGuid}", cancellationToken).ConfigureAwait(false);
+            return await Authorized.GetAsync<MigrationStateResponse>($"chaos-panorama-migration/{panoramaGuid}", cancellationToken).ConfigureAwait(false);
         }
         
         /// <summary>
@@ -171,17 +171,17 @@ namespace Eltador.Panorama.Client
         /// </summary>
         public async Task<IEnumerable<MigrationStateResponse>> IsPanoramaMigratedAsync(IEnumerable<Guid> panoramaGuids, CancellationToken cancellationToken)
         {
-            return await ((ApiClient)Authorized).PostAsync<IEnumerable<MigrationStateResponse>>(panoramaGuids, "chaos-panorama-migration/state", cancellationToken).ConfigureAwait(false);
+            return await Authorized.PostAsync<IEnumerable<MigrationStateResponse>>(panoramaGuids, "chaos-panorama-migration/state", cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<IEnumerable<ChaosGalleryMigrationResult>> MigrateGalleryToChaosAsync(IEnumerable<GalleryMigrationRequest> requests, CancellationToken cancellationToken)
         {
-            return await ((ApiClient)Authorized).PostAsync<IEnumerable<ChaosGalleryMigrationResult>>(requests, "chaos-gallery-migration/migrate-range", cancellationToken).ConfigureAwait(false);
+            return await Authorized.PostAsync<IEnumerable<ChaosGalleryMigrationResult>>(requests, "chaos-gallery-migration/migrate-range", cancellationToken).ConfigureAwait(false);
         }
         
         public async Task<MigrationStateResponse> IsGalleryMigratedAsync(Guid galleryGuid, CancellationToken cancellationToken)
         {
-            return await ((ApiClient)Authorized).GetAsync<MigrationStateResponse>($"chaos-gallery-migration/{galleryGuid}", cancellationToken).ConfigureAwait(false);
+            return await Authorized.GetAsync<MigrationStateResponse>($"chaos-gallery-migration/{galleryGuid}", cancellationToken).ConfigureAwait(false);
         }
         
         /// <summary>
@@ -189,7 +189,7 @@ namespace Eltador.Panorama.Client
         /// </summary>
         public async Task<IEnumerable<MigrationStateResponse>> IsGalleryMigratedAsync(IEnumerable<Guid> galleryGuids, CancellationToken cancellationToken)
         {
-            return await ((ApiClient)Authorized).PostAsync<IEnumerable<MigrationStateResponse>>(galleryGuids, "chaos-gallery-migration/state", cancellationToken).ConfigureAwait(false);
+            return await Authorized.PostAsync<IEnumerable<MigrationStateResponse>>(galleryGuids, "chaos-gallery-migration/state", cancellationToken).ConfigureAwait(false);
         }
     }
 }
